@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// Game object that wires up its components, plays named effects, forwards firing to a weapon
 /// holder and tracks death.
 /// </summary>
-public class Entity : MonoBehaviour
+public class Entity : MonoBehaviour, Pickup.IPickerUpper
 {
   [System.Serializable]
   public class NamedEffect
@@ -102,6 +102,12 @@ public class Entity : MonoBehaviour
   {
     if(weaponHolder != null)
       weaponHolder.OneShotFire();
+  }
+
+  public bool Pickup(Pickup pickup)
+  {
+    // The pickup decides what it does to this entity and whether it is taken.
+    return pickup.ApplyEffects(this);
   }
 
   private bool isDying;

@@ -77,7 +77,7 @@ public static class GameObjectUtility
 		return res;
 	}
 	
-	public static T TransformInstantiate<T>(T prefab, Transform parent) where T : Component
+	public static T TransformInstantiate<T>(this T prefab, Transform parent) where T : Component
 	{
 		T new_inst = GameObject.Instantiate(prefab) as T;
 		var new_tf = new_inst.transform;

@@ -77,7 +77,7 @@ public abstract class Weapon : MonoBehaviour {
     {
       DoDestroy ();
       if (gfx != null) {
-        GameObject.Destroy (gfx);
+        WeaponGfx.Remove (gfx);
         gfx = null;
       }
       IWeaponHolder h = holder;

@@ -1,0 +1,180 @@
+// Stand-in for the Unity engine: float math helpers and 2D Perlin noise.
+using System;
+
+namespace UnityEngine
+{
+  public static class Mathf
+  {
+    public const float PI = (float)Math.PI;
+    public const float Infinity = float.PositiveInfinity;
+    public const float NegativeInfinity = float.NegativeInfinity;
+    public const float Epsilon = float.Epsilon;
+    public const float Deg2Rad = (float)(Math.PI / 180.0);
+    public const float Rad2Deg = (float)(180.0 / Math.PI);
+
+    public static float Sin(float f) { return (float)Math.Sin(f); }
+    public static float Cos(float f) { return (float)Math.Cos(f); }
+    public static float Tan(float f) { return (float)Math.Tan(f); }
+    public static float Asin(float f) { return (float)Math.Asin(f); }
+    public static float Acos(float f) { return (float)Math.Acos(f); }
+    public static float Atan(float f) { return (float)Math.Atan(f); }
+    public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
+    public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
+    public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
+    public static float Exp(float p) { return (float)Math.Exp(p); }
+    public static float Log(float f) { return (float)Math.Log(f); }
+    public static float Log10(float f) { return (float)Math.Log10(f); }
+
+    public static float Abs(float f) { return Math.Abs(f); }
+    public static int Abs(int v) { return Math.Abs(v); }
+    public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
+
+    public static float Floor(float f) { return (float)Math.Floor(f); }
+    public static float Ceil(float f) { return (float)Math.Ceiling(f); }
+    public static float Round(float f) { return (float)Math.Round(f); }
+    public static int FloorToInt(float f) { return (int)Math.Floor(f); }
+    public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
+    public static int RoundToInt(float f) { return (int)Math.Round(f); }
+
+    public static float Min(float a, float b) { return a < b ? a : b; }
+    public static float Max(float a, float b) { return a > b ? a : b; }
+    public static int Min(int a, int b) { return a < b ? a : b; }
+    public static int Max(int a, int b) { return a > b ? a : b; }
+
+    public static float Min(params float[] values)
+    {
+      if (values == null || values.Length == 0) return 0f;
+      float m = values[0];
+      for (int i = 1; i < values.Length; i++) if (values[i] < m) m = values[i];
+      return m;
+    }
+
+    public static float Max(params float[] values)
+    {
+      if (values == null || values.Length == 0) return 0f;
+      float m = values[0];
+      for (int i = 1; i < values.Length; i++) if (values[i] > m) m = values[i];
+      return m;
+    }
+
+    public static int Min(params int[] values)
+    {
+      if (values == null || values.Length == 0) return 0;
+      int m = values[0];
+      for (int i = 1; i < values.Length; i++) if (values[i] < m) m = values[i];
+      return m;
+    }
+
+    public static int Max(params int[] values)
+    {
+      if (values == null || values.Length == 0) return 0;
+      int m = values[0];
+      for (int i = 1; i < values.Length; i++) if (values[i] > m) m = values[i];
+      return m;
+    }
+
+    public static float Clamp(float value, float min, float max) { return value < min ? min : (value > max ? max : value); }
+    public static int Clamp(int value, int min, int max) { return value < min ? min : (value > max ? max : value); }
+    public static float Clamp01(float value) { return value < 0f ? 0f : (value > 1f ? 1f : value); }
+
+    public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+    public static float LerpUnclamped(float a, float b, float t) { return a + (b - a) * t; }
+
+    public static float InverseLerp(float a, float b, float value)
+    {
+      return a != b ? Clamp01((value - a) / (b - a)) : 0f;
+    }
+
+    public static float SmoothStep(float from, float to, float t)
+    {
+      t = Clamp01(t);
+      t = t * t * (3f - 2f * t);
+      return from + (to - from) * t;
+    }
+
+    public static bool Approximately(float a, float b)
+    {
+      return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
+    }
+
+    public static float MoveTowards(float current, float target, float maxDelta)
+    {
+      if (Math.Abs(target - current) <= maxDelta) return target;
+      return current + Sign(target - current) * maxDelta;
+    }
+
+    // Wraps t into [0, length).
+    public static float Repeat(float t, float length)
+    {
+      return Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
+    }
+
+    // Goes 0 -> length -> 0 as t grows.
+    public static float PingPong(float t, float length)
+    {
+      t = Repeat(t, length * 2f);
+      return length - Math.Abs(t - length);
+    }
+
+    // Signed shortest difference between two angles in degrees, in [-180, 180].
+    public static float DeltaAngle(float current, float target)
+    {
+      float d = Repeat(target - current, 360f);
+      return d > 180f ? d - 360f : d;
+    }
+
+    // --- 2D gradient (Perlin) noise ---
+
+    private static readonly int[] perm = BuildPermutation();
+
+    private static int[] BuildPermutation()
+    {
+      int[] p = new int[256];
+      for (int i = 0; i < 256; i++) p[i] = i;
+      System.Random rng = new System.Random(1337);
+      for (int i = 255; i > 0; i--)
+      {
+        int j = rng.Next(i + 1);
+        int tmp = p[i]; p[i] = p[j]; p[j] = tmp;
+      }
+      int[] doubled = new int[512];
+      for (int i = 0; i < 512; i++) doubled[i] = p[i & 255];
+      return doubled;
+    }
+
+    private static double Fade(double t) { return t * t * t * (t * (t * 6.0 - 15.0) + 10.0); }
+
+    // Dot of one of eight gradient directions with the offset (dx, dy).
+    private static double Grad(int hash, double dx, double dy)
+    {
+      switch (hash & 7)
+      {
+        case 0: return dx + dy;
+        case 1: return -dx + dy;
+        case 2: return dx - dy;
+        case 3: return -dx - dy;
+        case 4: return dx;
+        case 5: return -dx;
+        case 6: return dy;
+        default: return -dy;
+      }
+    }
+
+    // Smooth noise in about [0, 1], exactly 0.5 at integer lattice points.
+    public static float PerlinNoise(float x, float y)
+    {
+      double fx = Math.Floor(x), fy = Math.Floor(y);
+      int xi = (int)((long)fx & 255), yi = (int)((long)fy & 255);
+      double dx = x - fx, dy = y - fy;
+      double u = Fade(dx), v = Fade(dy);
+      int aa = perm[perm[xi] + yi], ab = perm[perm[xi] + yi + 1];
+      int ba = perm[perm[xi + 1] + yi], bb = perm[perm[xi + 1] + yi + 1];
+      double x1 = Lerp(Grad(aa, dx, dy), Grad(ba, dx - 1.0, dy), u);
+      double x2 = Lerp(Grad(ab, dx, dy - 1.0), Grad(bb, dx - 1.0, dy - 1.0), u);
+      double n = Lerp(x1, x2, v);
+      return Clamp01((float)(0.5 + 0.5 * n));
+    }
+
+    private static double Lerp(double a, double b, double t) { return a + (b - a) * t; }
+  }
+}

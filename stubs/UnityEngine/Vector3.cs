@@ -1,0 +1,90 @@
+// Stand-in for the Unity engine: 3D vector.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+  [Serializable]
+  public struct Vector3 : IEquatable<Vector3>
+  {
+    public float x;
+    public float y;
+    public float z;
+
+    public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+    public Vector3(float x, float y) { this.x = x; this.y = y; this.z = 0f; }
+
+    public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
+    public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
+    public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
+    public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
+    public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
+    public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
+    public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
+    public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
+
+    public float sqrMagnitude { get { return x * x + y * y + z * z; } }
+    public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
+
+    public Vector3 normalized
+    {
+      get
+      {
+        float m = magnitude;
+        return m > 1e-5f ? new Vector3(x / m, y / m, z / m) : zero;
+      }
+    }
+
+    public void Normalize() { this = normalized; }
+    public void Set(float newX, float newY, float newZ) { x = newX; y = newY; z = newZ; }
+
+    public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
+
+    public static Vector3 Cross(Vector3 a, Vector3 b)
+    {
+      return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+    }
+
+    public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+    public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
+
+    public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
+
+    public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t)
+    {
+      return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
+    }
+
+    // Unsigned angle in degrees between two vectors; 0 if either is (near) zero.
+    public static float Angle(Vector3 from, Vector3 to)
+    {
+      float denom = (float)Math.Sqrt((double)from.sqrMagnitude * to.sqrMagnitude);
+      if (denom < 1e-15f) return 0f;
+      float c = Mathf.Clamp(Dot(from, to) / denom, -1f, 1f);
+      return (float)Math.Acos(c) * Mathf.Rad2Deg;
+    }
+
+    public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
+    public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
+    public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
+    public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+    public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+    public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
+
+    // Equal when the difference is tiny (squared length below 1e-10).
+    public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 1e-10f; }
+    public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
+
+    public bool Equals(Vector3 other) { return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z); }
+    public override bool Equals(object other) { return other is Vector3 && Equals((Vector3)other); }
+    public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
+
+    public override string ToString() { return ToString("F2"); }
+
+    public string ToString(string format)
+    {
+      CultureInfo c = CultureInfo.InvariantCulture;
+      return "(" + x.ToString(format, c) + ", " + y.ToString(format, c) + ", " + z.ToString(format, c) + ")";
+    }
+  }
+}
