@@ -1,0 +1,21 @@
+using System;
+using System.Globalization;
+using UnityEngine;
+
+/// <summary>
+/// Starts the game's example level and prints one line of state a second, then a summary.
+/// </summary>
+public static class Program
+{
+  public static void Main()
+  {
+    CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+    CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+    Level.Build(new Level.Settings());
+    Level.Stats end = Level.Run(6, (t, s) => Console.WriteLine(string.Format(CultureInfo.InvariantCulture,
+      "t={0:0}s player at {1} hp {2:0.#}, enemies alive {3}, projectiles in flight {4}, shots counter \"{5}\"",
+      t, s.playerPos, s.playerHp, s.enemiesAlive, s.inFlight, s.counterText)));
+    Console.WriteLine("Done: {0} shots fired, {1} hits taken, {2} enemies killed, {3} pickups taken.",
+      end.shots, end.hitsTaken, end.kills, end.pickups);
+  }
+}
