@@ -26,15 +26,14 @@ public class AIController : BaseController {
 		/// <param name="nextState">Next state.</param>
 		public void SwitchState(AIState.StateInst nextState) {
 			var oldState = this.state;
-			// Cleared first so the old state is stopped before the new one starts, and Start
-			// receives the old state to hand over its firing pattern.
-			state = null;
-			if(oldState != null) {
-				oldState.Stop(nextState);
-			}
+			// Start receives the old state to hand over its firing pattern; the old state is
+			// stopped after it, so Stop sees whether the next state kept that pattern.
 			this.state = nextState;
 			if(state != null) {
 				state.Start(oldState);
+			}
+			if(oldState != null) {
+				oldState.Stop(nextState);
 			}
 		}
 

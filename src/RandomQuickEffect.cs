@@ -12,6 +12,7 @@ public class RandomQuickEffect : QuickEffectComp
     // The int Range excludes the upper bound, so the index stays inside the array.
     int i = UnityEngine.Random.Range(0, _effects.Length);
     Owner.Factory.PlayEffect(_effects[i], data);
+    Disable();
   }
 
   protected override void DoDisable()

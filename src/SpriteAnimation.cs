@@ -135,7 +135,7 @@ public class SpriteAnimation : BaseAnimation
         // The clamp keeps a non-looping clip on its last frame once past the end.
         int curSprite = Mathf.Min(state.anim.sprites.Length - 1, (int)realTimer);
 
-        if(prevSprite != curSprite) {
+        if(withGfx && prevSprite != curSprite) {
             _renderer.sprite = state.anim.sprites[curSprite];
         }
 

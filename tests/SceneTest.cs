@@ -60,6 +60,15 @@ public abstract class SceneTest : IDisposable
       Host.Step(dt);
   }
 
+  /// A quick effect prefab with one part.
+  protected static QuickEffect Fx<T>(params object[] fields) where T : QuickEffectComp
+  {
+    GameObject go = Host.Prefab("Fx");
+    QuickEffect fx = go.AddComponent<QuickEffect>();
+    Add<T>(go, fields);
+    return fx;
+  }
+
   protected static Damage Dmg(float amount)
   {
     return new Damage(new[] { new Damage.Data(amount, null) });

@@ -313,10 +313,12 @@ namespace UnityEngine
       Time.deltaTime = dt;
       Time.time += dt;
       Time.frameCount++;
+      List<Coroutine> due = nextFrame;
+      nextFrame = new List<Coroutine>();
       SendToRunning("Start", true);
       Physics.UpdateTriggers();
       SendToRunning("Update", false);
-      ResumeAll(ref nextFrame);
+      ResumeAll(ref due);
       SendToRunning("LateUpdate", false);
       Render();
       ResumeAll(ref endOfFrame);
@@ -366,12 +368,16 @@ namespace UnityEngine
 
     internal static void Clear()
     {
-      ProcessDestroys();
-      foreach(GameObject go in objects.ToArray())
-        if(go.transform.parent == null)
-          DestroyNow(go);
-      foreach(ScriptableObject so in assets.ToArray())
-        DestroyNow(so);
+      // OnDestroy handlers may make objects again, so destroying repeats until none is left.
+      for(int pass = 0; pass < 5 && (objects.Count > 0 || assets.Count > 0); pass++)
+      {
+        ProcessDestroys();
+        foreach(GameObject go in objects.ToArray())
+          if(go.transform.parent == null)
+            DestroyNow(go);
+        foreach(ScriptableObject so in assets.ToArray())
+          DestroyNow(so);
+      }
       objects.Clear();
       comps.Clear();
       assets.Clear();

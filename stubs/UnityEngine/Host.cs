@@ -19,8 +19,11 @@ namespace UnityEngine
       FieldInfo f = Serialization.Find(target.GetType(), field);
       if(f == null)
         throw new ArgumentException(target.GetType().Name + " has no field " + field);
-      if(value != null && !f.FieldType.IsInstanceOfType(value) && value is IConvertible)
-        value = Convert.ChangeType(value, f.FieldType);
+      if(value != null && !f.FieldType.IsInstanceOfType(value))
+      {
+        MethodInfo op = f.FieldType.GetMethod("op_Implicit", new[] { value.GetType() });
+        value = op != null ? op.Invoke(null, new[] { value }) : Convert.ChangeType(value, f.FieldType);
+      }
       f.SetValue(target, value);
     }
 
