@@ -60,15 +60,6 @@ namespace UnityEngine
       return at;
     }
 
-    public void RemoveKey(int index)
-    {
-      Keyframe[] old = m_Curve;
-      Keyframe[] next = new Keyframe[old.Length - 1];
-      Array.Copy(old, 0, next, 0, index);
-      Array.Copy(old, index + 1, next, index, old.Length - index - 1);
-      m_Curve = next;
-    }
-
     public float Evaluate(float time)
     {
       Keyframe[] k = m_Curve;

@@ -78,74 +78,19 @@ namespace UnityEngine
 
     public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
 
-    public Vector3 eulerAngles
-    {
-      get
-      {
-        Quaternion q = Normalize(this);
-        // Rotation matrix entries of R = Ry * Rx * Rz that the angles are read from.
-        double m02 = 2.0 * (q.x * q.z + q.w * q.y);
-        double m12 = 2.0 * (q.y * q.z - q.w * q.x);
-        double m22 = 1.0 - 2.0 * (q.x * q.x + q.y * q.y);
-        double m10 = 2.0 * (q.x * q.y + q.w * q.z);
-        double m11 = 1.0 - 2.0 * (q.x * q.x + q.z * q.z);
-        double m00 = 1.0 - 2.0 * (q.y * q.y + q.z * q.z);
-        double m20 = 2.0 * (q.x * q.z - q.w * q.y);
-        double sx = Math.Max(-1.0, Math.Min(1.0, -m12));
-        double ex = Math.Asin(sx), ey, ez;
-        if (Math.Abs(sx) < 0.999999)
-        {
-          ey = Math.Atan2(m02, m22);
-          ez = Math.Atan2(m10, m11);
-        }
-        else
-        {
-          // Gimbal lock: only y +/- z is defined; put it all into y.
-          ey = Math.Atan2(-m20, m00);
-          ez = 0.0;
-        }
-        return new Vector3(Wrap360(ex), Wrap360(ey), Wrap360(ez));
-      }
-      set { this = Euler(value); }
-    }
-
-    private static float Wrap360(double rad)
-    {
-      double d = rad * (180.0 / Math.PI);
-      d -= Math.Floor(d / 360.0) * 360.0;
-      float f = (float)d;
-      return f >= 360f ? 0f : f;
-    }
-
     // Rotation taking Vector3.forward to forward, with its up as close as possible to upwards.
     public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
     {
       Vector3 f = forward.normalized;
       if (f.sqrMagnitude == 0f) return identity;
       Vector3 r = Vector3.Cross(upwards, f);
-      if (r.sqrMagnitude < 1e-12f) return FromToRotation(Vector3.forward, f);
+      if (r.sqrMagnitude < 1e-12f) r = Vector3.Cross(Mathf.Abs(f.x) < 0.9f ? Vector3.right : Vector3.up, f);
       r.Normalize();
       Vector3 u = Vector3.Cross(f, r);
       return FromBasis(r, u, f);
     }
 
     public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
-
-    // Shortest rotation turning direction from onto direction to.
-    public static Quaternion FromToRotation(Vector3 from, Vector3 to)
-    {
-      Vector3 a = from.normalized, b = to.normalized;
-      if (a.sqrMagnitude == 0f || b.sqrMagnitude == 0f) return identity;
-      float d = Vector3.Dot(a, b);
-      if (d < -0.999999f)
-      {
-        Vector3 axis = Vector3.Cross(Vector3.right, a);
-        if (axis.sqrMagnitude < 1e-6f) axis = Vector3.Cross(Vector3.up, a);
-        return AngleAxis(180f, axis);
-      }
-      Vector3 c = Vector3.Cross(a, b);
-      return Normalize(new Quaternion(c.x, c.y, c.z, 1f + d));
-    }
 
     // Quaternion of the rotation matrix whose columns are the images of x, y and z.
     private static Quaternion FromBasis(Vector3 c0, Vector3 c1, Vector3 c2)
@@ -183,24 +128,6 @@ namespace UnityEngine
     {
       float d = Math.Min(Math.Abs(Dot(Normalize(a), Normalize(b))), 1f);
       return d > 0.999999f ? 0f : (float)Math.Acos(d) * 2f * Mathf.Rad2Deg;
-    }
-
-    public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-    {
-      t = Mathf.Clamp01(t);
-      a = Normalize(a);
-      b = Normalize(b);
-      float d = Dot(a, b);
-      if (d < 0f) { d = -d; b = new Quaternion(-b.x, -b.y, -b.z, -b.w); }
-      float wa, wb;
-      if (d > 0.9995f) { wa = 1f - t; wb = t; }
-      else
-      {
-        double th = Math.Acos(d), s = Math.Sin(th);
-        wa = (float)(Math.Sin((1.0 - t) * th) / s);
-        wb = (float)(Math.Sin(t * th) / s);
-      }
-      return Normalize(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
     }
 
     public bool Equals(Quaternion o) { return x.Equals(o.x) && y.Equals(o.y) && z.Equals(o.z) && w.Equals(o.w); }

@@ -18,9 +18,6 @@ namespace UnityEngine
       lock (gate) return rng.NextDouble();
     }
 
-    // In [0, 1].
-    public static float value { get { return (float)Next01(); } }
-
     // In [min, max].
     public static float Range(float min, float max) { return min + (max - min) * (float)Next01(); }
 
@@ -43,29 +40,5 @@ namespace UnityEngine
       }
     }
 
-    public static Vector3 onUnitSphere
-    {
-      get
-      {
-        while (true)
-        {
-          Vector3 v = insideUnitSphere;
-          float m = v.sqrMagnitude;
-          if (m > 1e-6f) return v / (float)Math.Sqrt(m);
-        }
-      }
-    }
-
-    public static Vector2 insideUnitCircle
-    {
-      get
-      {
-        while (true)
-        {
-          Vector2 v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-          if (v.sqrMagnitude <= 1f) return v;
-        }
-      }
-    }
   }
 }

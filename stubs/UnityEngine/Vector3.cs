@@ -17,7 +17,6 @@ namespace UnityEngine
     public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
     public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
     public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-    public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
     public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
     public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
     public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
@@ -53,15 +52,6 @@ namespace UnityEngine
     public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t)
     {
       return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-    }
-
-    // Unsigned angle in degrees between two vectors; 0 if either is (near) zero.
-    public static float Angle(Vector3 from, Vector3 to)
-    {
-      float denom = (float)Math.Sqrt((double)from.sqrMagnitude * to.sqrMagnitude);
-      if (denom < 1e-15f) return 0f;
-      float c = Mathf.Clamp(Dot(from, to) / denom, -1f, 1f);
-      return (float)Math.Acos(c) * Mathf.Rad2Deg;
     }
 
     public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
