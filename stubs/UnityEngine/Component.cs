@@ -17,8 +17,8 @@ namespace UnityEngine
 
     public override string name
     {
-      get { return owner != null ? owner.name : base.name; }
-      set { if(owner != null) owner.name = value; else base.name = value; }
+      get { return !ReferenceEquals(owner, null) ? owner.name : base.name; }
+      set { if(!ReferenceEquals(owner, null)) owner.name = value; else base.name = value; }
     }
 
     public T GetComponent<T>() { return owner.GetComponent<T>(); }
