@@ -41,7 +41,8 @@ public static class Level
   static float lastHp;
   static Stats stats;
 
-  static GameObject Make(string name, Vector3 pos, Transform parent = null)
+  /// An inactive object, as a scene holds it before load; SetActive(true) once it is filled in.
+  public static GameObject Make(string name, Vector3 pos = default(Vector3), Transform parent = null)
   {
     GameObject go = new GameObject(name);
     go.SetActive(false);
@@ -51,7 +52,8 @@ public static class Level
     return go;
   }
 
-  static T Add<T>(GameObject go, params object[] fields) where T : Component
+  /// Adds a component and sets its serialized fields from name/value pairs.
+  public static T Add<T>(GameObject go, params object[] fields) where T : Component
   {
     T c = go.AddComponent<T>();
     for(int i = 0; i < fields.Length; i += 2)

@@ -17,20 +17,12 @@ public abstract class SceneTest : IDisposable
   /// An inactive object; Activate it once its components and fields are in place.
   protected static GameObject Make(string name, Vector3 pos = default(Vector3), Transform parent = null)
   {
-    GameObject go = new GameObject(name);
-    go.SetActive(false);
-    if(parent != null)
-      go.transform.SetParent(parent, false);
-    go.transform.localPosition = pos;
-    return go;
+    return Level.Make(name, pos, parent);
   }
 
-  /// Adds a component and sets its serialized fields from name/value pairs.
   protected static T Add<T>(GameObject go, params object[] fields) where T : Component
   {
-    T c = go.AddComponent<T>();
-    Set(c, fields);
-    return c;
+    return Level.Add<T>(go, fields);
   }
 
   protected static void Set(object target, params object[] fields)
