@@ -69,11 +69,6 @@ namespace UnityEngine
       return true;
     }
 
-    internal static bool SendWithValue(Component c, string name, object value)
-    {
-      return Send(c, name, value);
-    }
-
     internal static bool Running(Component c)
     {
       return !c.destroyed && c.awoken && c.IsOn && c.gameObject.IsLive && c.gameObject.activeInHierarchy;

@@ -133,7 +133,7 @@ namespace UnityEngine
     {
       bool found = false;
       foreach(Component c in components.ToArray())
-        found |= Engine.SendWithValue(c, methodName, value);
+        found |= Engine.Send(c, methodName, value);
       if(!found && options == SendMessageOptions.RequireReceiver)
         Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
     }
