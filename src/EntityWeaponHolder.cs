@@ -59,7 +59,7 @@ public class EntityWeaponHolder : EntityComponent, Weapon.IWeaponHolder
       inst.StopFire(muzzle.position, muzzle.forward, resetReload);
   }
   /// <summary>
-  /// Fires as StartFire does and stops when the weapon reports its shot through SendFire.
+  /// Fires as StartFire does and stops once the weapon's update reports that its shot landed.
   /// </summary>
   public void OneShotFire()
   {
@@ -78,14 +78,13 @@ public class EntityWeaponHolder : EntityComponent, Weapon.IWeaponHolder
   }
   void Weapon.IWeaponHolder.SendFire(Weapon.WeaponInst inst)
   {
-    if(isOneShot)
-      StopFire(false);
+    // The fire effect can come before a delayed shot lands, so a one-shot ends in Update.
   }
 
   private void Update()
   {
-    if(isFiring && inst != null)
-      inst.UpdateFire(muzzle.position, muzzle.forward, Time.deltaTime);
+    if(isFiring && inst != null && inst.UpdateFire(muzzle.position, muzzle.forward, Time.deltaTime) && isOneShot)
+      StopFire(false);
   }
 
   private void OnDestroy()

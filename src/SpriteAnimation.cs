@@ -160,12 +160,12 @@ public class SpriteAnimation : BaseAnimation
         else {
             if(topState != null) {
                 if (!UpdateState(topState, true)) {
-                    // When the overlay ends, the base clip resumes drawing on the next frame
-                    // change.
+                    // When the overlay ends, the base clip draws again from this update on, at
+                    // its next frame change.
                     topState = null;
                 }
 
-                UpdateState(currState, false);
+                UpdateState(currState, topState == null);
             }
             else {
                 UpdateState(currState, true);

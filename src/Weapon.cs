@@ -163,8 +163,12 @@ public abstract class Weapon : MonoBehaviour {
       }
     }
 
+    /// <summary>
+    /// Returns true when this update landed the shot.
+    /// </summary>
     public override bool UpdateFire (Vector3 P, Vector3 dir, float dt)
     {
+      bool landed = false;
       if (timer.IsDone) {
 	// Effects play once per shot, at the moment the reload timer runs out, not when the hit lands.
 	if (!playedFire) {
@@ -177,6 +181,7 @@ public abstract class Weapon : MonoBehaviour {
         if (delayTimer <= 0.0f) {
 	  playedFire = false;
           didFire = true;
+          landed = true;
           // Resetting the timer here starts the reload, so the next shot is timed from this hit.
           timer.Reset (reloadTime);
           DoFire (P, dir);
@@ -184,7 +189,7 @@ public abstract class Weapon : MonoBehaviour {
 	// Counts down after the check, so a delay of 0.1 at dt 0.05 fires on the third update.
 	delayTimer -= dt;
       }
-      return false;
+      return landed;
     }
 
     public override void StopFire (Vector3 P, Vector3 dir, bool resetReload)

@@ -49,12 +49,13 @@ public class AnimationTests : SceneTest
   }
 
   /// A pushed overlay owns the renderer from the base clip's relative position; popping an older
-  /// state does nothing; the base clip keeps time underneath and draws again once popped.
+  /// state does nothing; the base clip keeps time underneath and draws again once popped, or from
+  /// the update in which an overlay ends.
   [Fact]
   public void OverlaysCoverTheBaseClip()
   {
     Sprite[] s = Sprites(4), h = Sprites(2);
-    SpriteAnimation gfx = Gfx(A("walk", true, "", s), A("hit", true, "", h));
+    SpriteAnimation gfx = Gfx(A("walk", true, "", s), A("hit", true, "", h), A("end", false, "", h));
     gfx.PlayAnim("walk");
     Run(0.25f, 0.125f);
     BaseAnimation.AnimState first = gfx.PushAnim("hit", true);
@@ -67,6 +68,9 @@ public class AnimationTests : SceneTest
     gfx.PopAnim(second);
     Run(0.25f, 0.125f);
     Assert.Same(s[3], Shown(gfx));
+    gfx.PushAnim("end", false);
+    Run(0.5f, 0.125f);
+    Assert.Same(s[1], Shown(gfx));
   }
 
   /// A PushAnim quick effect pushes its clip on the data's animation for its time and pops it; a

@@ -65,6 +65,20 @@ public class SoundTests : SceneTest
     Assert.True(c.IsPlaying && d.IsPlaying);
   }
 
+  /// A sound queued after a pitched one starts the moment that one ends.
+  [Fact]
+  public void QueuedSoundStartsWhenPitchedSoundEnds()
+  {
+    Transform t = Make("T").transform;
+    ISound first = SoundPlayer.Instance.CreateTransformSound(Clip("a", 1), t, true, null);
+    first.Pitch = 2;
+    ISound next = SoundPlayer.Instance.CreateTransformSound(Clip("b", 1), t, false, null);
+    next.PlayQueued(first);
+    Run(0.75f);
+    Assert.False(first.IsPlaying);
+    Assert.Equal(0.25f, next.CurrentTime, 3);
+  }
+
   /// A channel volume is written through the dB curve scaled by its baseVolume and reads back the
   /// same from a fresh state; an unknown channel reads 0.
   [Fact]
@@ -96,13 +110,13 @@ public class SoundTests : SceneTest
   }
 
   /// The sine tone writes its wave form into the buffer, copying left to right in stereo, and
-  /// carries its phase on to the next buffer.
+  /// carries its phase on to the next buffer, wrapping it into one period as it goes.
   [Fact]
   public void SineToneFillsBuffers()
   {
     GameObject go = Make("Tone");
-    Activate(Add<SoundSineTone>(go, "_waveForm", AnimationCurve.Linear(0, 0, 1, 1), "_freq", 4800f));
-    Assert.Equal(new[] { 0.1, 0.1, 0.2, 0.2 }, Host.FilterAudio(go, 2, 2).Select(v => System.Math.Round(v, 4)));
-    Assert.Equal(new[] { 0.3, 0.4 }, Host.FilterAudio(go, 2, 1).Select(v => System.Math.Round(v, 4)));
+    Activate(Add<SoundSineTone>(go, "_waveForm", AnimationCurve.Linear(0, 0, 1, 1), "_freq", 6000f));
+    Assert.Equal(new[] { 0.125f, 0.125f, 0.25f, 0.25f }, Host.FilterAudio(go, 2, 2));
+    Assert.Equal(new[] { 0.375f, 0.5f, 0.625f, 0.75f, 0.875f, 0, 0.125f, 0.25f }, Host.FilterAudio(go, 8, 1));
   }
 }

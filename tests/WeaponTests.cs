@@ -82,21 +82,25 @@ public class WeaponTests : CombatTest
   }
 
   /// A melee swing lands after its hit delay on targets overlapping the muzzle and along the ray
-  /// within range, never on the wielder or beyond the range.
+  /// within range, never on the wielder or beyond the range; a one-shot, even one asked for while
+  /// reloading, swings once.
   [Fact]
   public void MeleeHitsTargetsInRangeAfterDelaySkippingWielder()
   {
-    MeleeWeapon sword = Add<MeleeWeapon>(Host.Prefab("Sword"), "_range", 3f, "_reloadTime", 10f, "_hitDelay", 0.12f, "_damage", Dmg(1));
+    MeleeWeapon sword = Add<MeleeWeapon>(Host.Prefab("Sword"), "_range", 3f, "_reloadTime", 0.3f, "_hitDelay", 0.12f, "_damage", Dmg(1));
     Entity me = Body("Me", Vector3.zero, 8, (1 << 8) | (1 << 9));
     Add<EntityWeaponHolder>(me.gameObject, "_weapon", sword);
     Entity close = Activate(Body("Close", new Vector3(0.3f, 0, 0), 9, 0));
     Entity near = Activate(Body("Near", new Vector3(0, 0, 2), 9, 0));
     Entity far = Activate(Body("Far", new Vector3(0, 0, 4), 9, 0));
-    Activate(me).StartFire();
+    Activate(me).OneShotFire();
     Run(0.15f);
     Assert.Equal(10, Hp(near));
     Run(0.05f);
     Assert.Equal(new float[] { 10, 9, 9, 10 }, new[] { Hp(me), Hp(close), Hp(near), Hp(far) });
+    me.OneShotFire();
+    Run(1);
+    Assert.Equal(new float[] { 10, 8, 8, 10 }, new[] { Hp(me), Hp(close), Hp(near), Hp(far) });
   }
 
   /// Adding a new weapon replaces the held one and its model and keeps firing; the weapon already

@@ -16,7 +16,8 @@ public class BasicSoundData {
     this.pitch = pitch;
   }
 
-  // Takes a source when it has none; with a playing after, starts when that one ends
+  // Takes a source when it has none; with a playing after, starts when that one ends, its rest
+  // taking less time at a higher pitch
   public void Play(ISound self, SoundPlayer owner, ISound after) {
     if (source == null) {
       source = owner.TakeSource(self);
@@ -26,7 +27,7 @@ public class BasicSoundData {
     source.pitch = pitch;
     source.transform.position = pos;
     if (after != null && after.IsPlaying) {
-      source.PlayDelayed(after.ClipLength - after.CurrentTime);
+      source.PlayDelayed((after.ClipLength - after.CurrentTime) / after.Pitch);
     } else {
       source.Play();
     }
