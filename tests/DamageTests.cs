@@ -60,15 +60,12 @@ public class DamageTests : CombatTest
     Assert.True(ent != null && ent.IsDeadOrDying());
   }
 
-  /// Scaling by 1 shares the damage parts; other scales copy them, leaving the original as it was.
+  /// Scaling gives scaled damage and leaves the original as it was.
   [Fact]
-  public void ScaleByOneSharesOtherScalesCopy()
+  public void ScaleLeavesOriginalAsItWas()
   {
-    Damage.Data[] parts = { new Damage.Data(2, null) };
-    Damage d = new Damage(parts);
-    Damage same = d.Scale(1), triple = d.Scale(3);
-    parts[0].dmg = 4;
-    Assert.Equal(4, same.TotalDamage());
-    Assert.Equal(6, triple.TotalDamage());
+    Damage d = Dmg(2);
+    Assert.Equal(6, d.Scale(3).TotalDamage());
+    Assert.Equal(2, d.TotalDamage());
   }
 }

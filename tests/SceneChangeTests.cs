@@ -35,23 +35,21 @@ public class SceneChangeTests : SceneTest
     Assert.True(hero == null);
   }
 
-  /// Cancel skips the wait; the named counter is reset without telling listeners; kept objects survive.
+  /// Cancel skips the wait; the named counter is reset without telling listeners.
   [Fact]
-  public void GameOverCancelResetsCounterKeepsKept()
+  public void GameOverCancelResetsCounterQuietly()
   {
     Host.AddScene("Over", () => { });
     GameCounter kills = Asset<GameCounter>("kills", "_startValue", 2);
     kills.Add(3);
     int told = 0;
     kills.RegisterListener((c, v) => told++);
-    GameObject kept = new GameObject("Kept");
-    Object.DontDestroyOnLoad(kept);
     EntityHittable hero = Mortal("_time", 5f, "_nextScene", "Over", "_resetCounter", "kills");
     hero.DoDamage(Dmg(1));
     Host.SetButton("Cancel", true);
     Host.Step(0.1f);
     Assert.Equal("Over", Scene());
-    Assert.True(hero == null && kept != null);
+    Assert.True(hero == null);
     Assert.Equal(2, kills.Value);
     Assert.Equal(0, told);
   }

@@ -40,26 +40,6 @@ namespace UnityEngine
       }
     }
 
-    public int length { get { return m_Curve != null ? m_Curve.Length : 0; } }
-    public Keyframe this[int index] { get { return m_Curve[index]; } }
-
-    public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-
-    // Inserts in time order and returns the index; -1 (nothing added) if a key already has that time.
-    public int AddKey(Keyframe key)
-    {
-      Keyframe[] old = m_Curve ?? new Keyframe[0];
-      int at = 0;
-      while (at < old.Length && old[at].time < key.time) at++;
-      if (at < old.Length && old[at].time == key.time) return -1;
-      Keyframe[] next = new Keyframe[old.Length + 1];
-      Array.Copy(old, 0, next, 0, at);
-      next[at] = key;
-      Array.Copy(old, at, next, at + 1, old.Length - at);
-      m_Curve = next;
-      return at;
-    }
-
     public float Evaluate(float time)
     {
       Keyframe[] k = m_Curve;

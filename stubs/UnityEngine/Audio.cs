@@ -22,8 +22,6 @@ namespace UnityEngine
 
     public float length { get { return (float)m_Samples / m_Frequency; } }
     public int frequency { get { return m_Frequency; } }
-    public int samples { get { return m_Samples; } }
-    public int channels { get { return m_Channels; } }
     public bool LoadAudioData() { return true; }
   }
 
@@ -121,7 +119,6 @@ namespace UnityEngine
 
     public bool loop { get { return m_Loop; } set { m_Loop = value; } }
     public uint randomSeed { get { return m_RandomSeed; } set { m_RandomSeed = value; } }
-    public bool isPlaying { get { return emitting; } }
 
     public void Play()
     {

@@ -1,18 +1,16 @@
 // Stand-in for the Unity engine: RGBA color with float channels.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
   [Serializable]
-  public struct Color : IEquatable<Color>
+  public struct Color
   {
     public float r;
     public float g;
     public float b;
     public float a;
 
-    public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; this.a = 1f; }
     public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
     public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
@@ -27,13 +25,6 @@ namespace UnityEngine
       return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
     }
 
-    public static Color operator +(Color x, Color y) { return new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a); }
-    public static Color operator -(Color x, Color y) { return new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a); }
-    public static Color operator *(Color x, Color y) { return new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a); }
-    public static Color operator *(Color x, float d) { return new Color(x.r * d, x.g * d, x.b * d, x.a * d); }
-    public static Color operator *(float d, Color x) { return new Color(x.r * d, x.g * d, x.b * d, x.a * d); }
-    public static Color operator /(Color x, float d) { return new Color(x.r / d, x.g / d, x.b / d, x.a / d); }
-
     // Equal when the channel differences are tiny (squared 4D distance below 1e-10).
     public static bool operator ==(Color x, Color y)
     {
@@ -43,14 +34,7 @@ namespace UnityEngine
 
     public static bool operator !=(Color x, Color y) { return !(x == y); }
 
-    public bool Equals(Color o) { return r.Equals(o.r) && g.Equals(o.g) && b.Equals(o.b) && a.Equals(o.a); }
-    public override bool Equals(object other) { return other is Color && Equals((Color)other); }
+    public override bool Equals(object other) { return other is Color o && r.Equals(o.r) && g.Equals(o.g) && b.Equals(o.b) && a.Equals(o.a); }
     public override int GetHashCode() { return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1); }
-
-    public override string ToString()
-    {
-      CultureInfo c = CultureInfo.InvariantCulture;
-      return "RGBA(" + r.ToString("F3", c) + ", " + g.ToString("F3", c) + ", " + b.ToString("F3", c) + ", " + a.ToString("F3", c) + ")";
-    }
   }
 }

@@ -23,7 +23,6 @@ namespace UnityEngine
 
     public T GetComponent<T>() { return owner.GetComponent<T>(); }
     public Component GetComponent(Type type) { return owner.GetComponent(type); }
-    public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
     public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
     public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return owner.GetComponentsInChildren(type, includeInactive); }

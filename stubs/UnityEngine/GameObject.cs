@@ -12,8 +12,6 @@ namespace UnityEngine
     internal bool isPrefabRoot;
     Transform tf;
 
-    public GameObject() : this("New Game Object") { }
-
     public GameObject(string name)
     {
       this.name = name;

@@ -6,26 +6,15 @@ namespace UnityEngine
   public static class Mathf
   {
     public const float Deg2Rad = (float)(Math.PI / 180.0);
-    public const float Rad2Deg = (float)(180.0 / Math.PI);
 
     public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 
     public static float Abs(float f) { return Math.Abs(f); }
-    public static int Abs(int v) { return Math.Abs(v); }
     public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 
     public static float Min(float a, float b) { return a < b ? a : b; }
     public static float Max(float a, float b) { return a > b ? a : b; }
     public static int Min(int a, int b) { return a < b ? a : b; }
-    public static int Max(int a, int b) { return a > b ? a : b; }
-
-    public static float Min(params float[] values)
-    {
-      if (values == null || values.Length == 0) return 0f;
-      float m = values[0];
-      for (int i = 1; i < values.Length; i++) if (values[i] < m) m = values[i];
-      return m;
-    }
 
     public static float Max(params float[] values)
     {
@@ -35,24 +24,7 @@ namespace UnityEngine
       return m;
     }
 
-    public static int Min(params int[] values)
-    {
-      if (values == null || values.Length == 0) return 0;
-      int m = values[0];
-      for (int i = 1; i < values.Length; i++) if (values[i] < m) m = values[i];
-      return m;
-    }
-
-    public static int Max(params int[] values)
-    {
-      if (values == null || values.Length == 0) return 0;
-      int m = values[0];
-      for (int i = 1; i < values.Length; i++) if (values[i] > m) m = values[i];
-      return m;
-    }
-
     public static float Clamp(float value, float min, float max) { return value < min ? min : (value > max ? max : value); }
-    public static int Clamp(int value, int min, int max) { return value < min ? min : (value > max ? max : value); }
     public static float Clamp01(float value) { return value < 0f ? 0f : (value > 1f ? 1f : value); }
 
     // Wraps t into [0, length).

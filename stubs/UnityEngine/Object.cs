@@ -40,17 +40,6 @@ namespace UnityEngine
 
     public override bool Equals(object other) { return ReferenceEquals(this, other); }
     public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
-    public override string ToString() { return name + " (" + GetType().FullName + ")"; }
-
-    public static Object Instantiate(Object original)
-    {
-      return Engine.Clone(original, null, null);
-    }
-
-    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-    {
-      return Engine.Clone(original, position, rotation);
-    }
 
     public static T Instantiate<T>(T original) where T : Object
     {

@@ -1,13 +1,12 @@
 // Stand-in for the Unity engine: rotation quaternion.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
   // Rotations follow the usual Hamilton algebra, v' = q v q^-1. With Unity's axes (x right, y up,
   // z forward) a positive angle about +y turns forward (0,0,1) toward right (1,0,0).
   [Serializable]
-  public struct Quaternion : IEquatable<Quaternion>
+  public struct Quaternion
   {
     public float x;
     public float y;
@@ -41,9 +40,6 @@ namespace UnityEngine
 
     public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 
-    public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
-    public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
-
     public static Quaternion Inverse(Quaternion q)
     {
       float n = Dot(q, q);
@@ -57,9 +53,6 @@ namespace UnityEngine
       if (m < 1e-6f) return identity;
       return new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
     }
-
-    public void Normalize() { this = Normalize(this); }
-    public Quaternion normalized { get { return Normalize(this); } }
 
     public static Quaternion AngleAxis(float angle, Vector3 axis)
     {
@@ -75,8 +68,6 @@ namespace UnityEngine
     {
       return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
     }
-
-    public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
 
     // Rotation taking Vector3.forward to forward, with its up as close as possible to upwards.
     public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
@@ -121,23 +112,6 @@ namespace UnityEngine
         q = new Quaternion((m02 + m20) / s, (m12 + m21) / s, 0.25f * s, (m10 - m01) / s);
       }
       return Normalize(q);
-    }
-
-    // Angle in degrees between two rotations.
-    public static float Angle(Quaternion a, Quaternion b)
-    {
-      float d = Math.Min(Math.Abs(Dot(Normalize(a), Normalize(b))), 1f);
-      return d > 0.999999f ? 0f : (float)Math.Acos(d) * 2f * Mathf.Rad2Deg;
-    }
-
-    public bool Equals(Quaternion o) { return x.Equals(o.x) && y.Equals(o.y) && z.Equals(o.z) && w.Equals(o.w); }
-    public override bool Equals(object other) { return other is Quaternion && Equals((Quaternion)other); }
-    public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
-
-    public override string ToString()
-    {
-      CultureInfo c = CultureInfo.InvariantCulture;
-      return "(" + x.ToString("F5", c) + ", " + y.ToString("F5", c) + ", " + z.ToString("F5", c) + ", " + w.ToString("F5", c) + ")";
     }
   }
 }

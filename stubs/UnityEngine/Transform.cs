@@ -70,7 +70,6 @@ namespace UnityEngine
     }
 
     public Vector3 right { get { return rotation * Vector3.right; } }
-    public Vector3 up { get { return rotation * Vector3.up; } }
 
     public Vector3 TransformPoint(Vector3 p)
     {
@@ -95,8 +94,6 @@ namespace UnityEngine
       if(d.sqrMagnitude > 0)
         rotation = Quaternion.LookRotation(d, worldUp);
     }
-
-    public void LookAt(Transform target) { LookAt(target.position); }
 
     /// Turns about an axis in the object's own space, as Unity's default does.
     public void Rotate(Vector3 axis, float angle)

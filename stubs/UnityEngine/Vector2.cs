@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine: 2D vector.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
   [Serializable]
-  public struct Vector2 : IEquatable<Vector2>
+  public struct Vector2
   {
     public float x;
     public float y;
@@ -16,44 +15,11 @@ namespace UnityEngine
     public static Vector2 one { get { return new Vector2(1f, 1f); } }
     public static Vector2 right { get { return new Vector2(1f, 0f); } }
 
-    public float sqrMagnitude { get { return x * x + y * y; } }
     public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 
-    public Vector2 normalized
-    {
-      get
-      {
-        float m = magnitude;
-        return m > 1e-5f ? new Vector2(x / m, y / m) : zero;
-      }
-    }
-
-    public void Normalize() { this = normalized; }
-
     public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-    public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-    public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
     public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
     public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
     public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
-
-    public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 1e-10f; }
-    public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
-
-    // Both conversions live here (defining them in Vector3 as well would be ambiguous).
-    public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
-    public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-
-    public bool Equals(Vector2 other) { return x.Equals(other.x) && y.Equals(other.y); }
-    public override bool Equals(object other) { return other is Vector2 && Equals((Vector2)other); }
-    public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
-
-    public override string ToString() { return ToString("F2"); }
-
-    public string ToString(string format)
-    {
-      CultureInfo c = CultureInfo.InvariantCulture;
-      return "(" + x.ToString(format, c) + ", " + y.ToString(format, c) + ")";
-    }
   }
 }

@@ -5,14 +5,13 @@ using System.Globalization;
 namespace UnityEngine
 {
   [Serializable]
-  public struct Vector3 : IEquatable<Vector3>
+  public struct Vector3
   {
     public float x;
     public float y;
     public float z;
 
     public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-    public Vector3(float x, float y) { this.x = x; this.y = y; this.z = 0f; }
 
     public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
     public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
@@ -35,7 +34,6 @@ namespace UnityEngine
     }
 
     public void Normalize() { this = normalized; }
-    public void Set(float newX, float newY, float newZ) { x = newX; y = newY; z = newZ; }
 
     public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 
@@ -65,8 +63,7 @@ namespace UnityEngine
     public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 1e-10f; }
     public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
 
-    public bool Equals(Vector3 other) { return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z); }
-    public override bool Equals(object other) { return other is Vector3 && Equals((Vector3)other); }
+    public override bool Equals(object other) { return other is Vector3 o && x.Equals(o.x) && y.Equals(o.y) && z.Equals(o.z); }
     public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
 
     public override string ToString() { return ToString("F2"); }
