@@ -9,8 +9,6 @@ public static class Program
 {
   public static void Main()
   {
-    CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
-    CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
     Level.Build(new Level.Settings());
     Level.Stats end = Level.Run(6, (t, s) => Console.WriteLine(string.Format(CultureInfo.InvariantCulture,
       "t={0:0}s player at {1} hp {2:0.#}, enemies alive {3}, projectiles in flight {4}, shots counter \"{5}\"",

@@ -7,7 +7,6 @@ namespace UnityEngine
   public class AudioClip : Object
   {
     [SerializeField] int m_Samples;
-    [SerializeField] int m_Channels = 1;
     [SerializeField] int m_Frequency = 44100;
 
     public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
@@ -15,7 +14,6 @@ namespace UnityEngine
       AudioClip clip = new AudioClip();
       clip.name = name;
       clip.m_Samples = lengthSamples;
-      clip.m_Channels = channels;
       clip.m_Frequency = frequency;
       return clip;
     }
