@@ -40,6 +40,7 @@ namespace UnityEngine
 
     public override bool Equals(object other) { return ReferenceEquals(this, other); }
     public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
+    public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
     public static T Instantiate<T>(T original) where T : Object
     {
