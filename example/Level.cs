@@ -197,7 +197,7 @@ public static class Level
   {
     Host.SetAxis("Vertical", t < 2.5f ? 1 : 0);
     Host.SetAxis("Horizontal", t > 3f && t < 4f ? 1 : 0);
-    Host.SetAxis("Mouse X", t > 4.5f && t < 5f ? 0.5f : 0);
+    Host.SetAxis("Mouse X", t > 4.5f && t < 5f ? 1 / 60f : 0);
     Host.SetButton("Fire1", t > 0.5f && t < 5.5f);
   }
 

@@ -81,6 +81,14 @@ public class AIFiringPattern : MonoBehaviour {
 		}
 
 		/// <summary>
+		/// Whether this frame passed the time t: from the old timer up to the timer, and for a
+		/// looping pattern that passed its loop time, also from zero up to the wrapped timer.
+		/// </summary>
+		bool Crossed(float oldTimer, float t) {
+			return (oldTimer <= t && timer > t) || (loopTime > 0 && 0 <= t && t < timer - loopTime);
+		}
+
+		/// <summary>
 		/// Update the in-progress state firing pattern.
 		/// </summary>
 		/// <returns><c>true</c>, if state should continue, <c>false</c> if state is done.</returns>
@@ -91,7 +99,7 @@ public class AIFiringPattern : MonoBehaviour {
 			timer += dt;
 			// Fires once, on the frame the timer crosses shootStart; a timer starting exactly at
 			// shootStart still fires because the check is inclusive on the old value.
-			if(oldTimer <= shootTime && timer > shootTime) {
+			if(Crossed(oldTimer, shootTime)) {
 				// A window with shootEnd at or before shootStart has no duration, so it becomes a
 				// single shot instead of a start/stop pair.
 				if(shootEnd <= shootTime) {
@@ -101,7 +109,7 @@ public class AIFiringPattern : MonoBehaviour {
 					isFiring = true;
 				}
 			}
-			if(isFiring && oldTimer <= shootEnd && timer > shootEnd) {
+			if(isFiring && Crossed(oldTimer, shootEnd)) {
 				isFiring = false;
 				ent.StopFire();
 			}

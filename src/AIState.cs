@@ -92,6 +92,7 @@ public abstract class AIState : AISelector {
 					firingPattern.Stop(this.Entity);
 				}
 			}
+			DoStop(next);
 		}
 
 		/// <summary>

@@ -181,7 +181,7 @@ public class BaseEffect : MonoBehaviour {
 			// Offset is in world space, so it does not rotate with the target.
 			this.transform.position = offset + target.position;
 			if(_rotate) {
-				this.transform.localRotation = startRot * target.rotation;
+				this.transform.localRotation = target.rotation * startRot;
 			}
 		}
 	}

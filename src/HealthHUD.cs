@@ -15,7 +15,7 @@ public class HealthHUD : EntityComponent
     /// Text and colour change only when the truncated hit points differ, so 2.4 to 2.1 does not
     /// redraw.
     /// </summary>
-    private int oldHp = 1;
+    private int oldHp = int.MinValue;
 
     protected override void DoInit(Entity ent)
     {

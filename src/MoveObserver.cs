@@ -28,6 +28,7 @@ public class MoveObserver : TriggerObserver
     protected override void DoFire()
     {
         enabled = true;
+        timer = 0;
         start = transform.position;
         // The offset is in local space, so it follows the object's rotation and scale.
         end = transform.TransformPoint(_offset);

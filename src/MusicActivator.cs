@@ -30,7 +30,7 @@ public class MusicActivator : MonoBehaviour
 
     void OnEnable()
     {
-        if(_playOnActivate)
+        if(!_playOnActivate)
             return;
 
         // With play every enable off, only the first enable plays.

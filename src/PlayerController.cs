@@ -57,10 +57,11 @@ public class PlayerController : BaseController {
       return;
     }
 
-    // Only horizontal mouse movement turns the entity; vertical movement is ignored.
+    // Only horizontal mouse movement turns the entity; vertical movement is ignored. The mouse axis
+    // is already this frame's movement, so it is not scaled by the frame time.
     float rot = GetFaceDir().x;
     if (rot != 0) {
-      _ent.Rotate(rot * _turnspeed * Time.deltaTime);
+      _ent.Rotate(rot * _turnspeed);
     }
 
     Vector3 dir = GetMoveDir();

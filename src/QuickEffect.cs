@@ -102,9 +102,9 @@ public class QuickEffect : MonoBehaviour
     transform.position = data.pos + offset;
     if(_rotateToDir)
     {
-      // LookRotation needs a non-zero dir; the prefab rotation is then applied on top of the
-      // facing.
-      transform.localRotation = startRot * Quaternion.LookRotation(data.dir, Vector3.up);
+      // LookRotation needs a non-zero dir; the prefab rotation is then applied in the facing's own
+      // frame.
+      transform.localRotation = Quaternion.LookRotation(data.dir, Vector3.up) * startRot;
     }
 
     // The object is activated before the parts, so their Enable runs on a live object.

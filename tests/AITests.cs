@@ -34,7 +34,8 @@ public class AITests : CombatTest
   }
 
   /// A zero-length window fires one shot, a window fires from its start until its end, a looping
-  /// pattern fires again each loop and never ends, and non-looping ones end after their window.
+  /// pattern fires again each loop, from a start at zero too, and never ends, and non-looping ones
+  /// end after their window.
   [Fact]
   public void FiringPatternWindowsAndLoops()
   {
@@ -50,10 +51,10 @@ public class AITests : CombatTest
     Assert.False(window.Update(ent, 0.4f));
     Run(1);
     Assert.Equal(n, Shots());
-    AIFiringPattern.StateInst loop = Pattern(1, 0.1f, 0.1f);
+    AIFiringPattern.StateInst loop = Pattern(1, 0, 0);
     for(int i = 0; i < 5; i++)
     {
-      Assert.True(loop.Update(ent, 0.25f));
+      Assert.True(loop.Update(ent, 0.3f));
       Run(0.5f);
     }
     Assert.Equal(n + 2, Shots());

@@ -34,22 +34,26 @@ public class EffectTests : SceneTest
     return t;
   }
 
-  /// Entity.PlayNamedEffect plays every entry of that name at the entity, and a particle burst
-  /// hides once its particles die.
+  /// Entity.PlayNamedEffect plays every entry of that name at the entity, its prefab turn taken in
+  /// the entity's facing, and a particle burst hides once its particles die.
   [Fact]
   public void NamedEffectPlaysUntilParticlesDie()
   {
     QuickEffect burst = Fx<ParticleQuickEffect>("Burst");
+    Set(burst, "_rotateToDir", true);
+    burst.transform.localRotation = Quaternion.Euler(90, 0, 0);
     ParticleSystem ps = burst.gameObject.AddComponent<ParticleSystem>();
     ps.duration = ps.startLifetime = 0.25f;
     QuickEffect other = Fx<DelayedQuickEffect>("Other", "_time", 1f);
     Entity.NamedEffect[] named = { new Entity.NamedEffect { name = "hit", effect = burst },
       new Entity.NamedEffect { name = "die", effect = other }, new Entity.NamedEffect { name = "hit", effect = burst } };
     Entity ent = Activate(Add<Entity>(Make("E", new Vector3(2, 0, 0)), "_namedEffects", named));
+    ent.transform.rotation = Quaternion.Euler(0, 90, 0);
     ent.PlayNamedEffect("hit");
     Assert.Empty(Live(other));
     Assert.Equal(2, Live(burst).Length);
     Assert.True(Live(burst)[0].transform.position == new Vector3(2, 0, 0));
+    Assert.Equal(-1, Live(burst)[0].transform.forward.y, 3);
     Run(0.25f);
     Assert.Equal(2, Live(burst).Length);
     Run(0.75f);
@@ -91,14 +95,16 @@ public class EffectTests : SceneTest
     Assert.Equal(1, EffectFactory.Instance.transform.GetChild(1).childCount);
   }
 
-  /// A BaseEffect follows its target, ramps its sprite colour and spawns its quick effect each
-  /// interval; when the target goes it stops, and is freed once its particles die.
+  /// A BaseEffect follows its target, its prefab turn taken in the target's, ramps its sprite
+  /// colour and spawns its quick effect each interval; when the target goes it stops, and is freed
+  /// once its particles die.
   [Fact]
   public void BaseEffectPartsRunUntilTargetGoes()
   {
     QuickEffect mark = Fx<DelayedQuickEffect>("M", "_time", 10f);
     GameObject p = Host.Prefab("B");
-    BaseEffect be = p.AddComponent<BaseEffect>();
+    BaseEffect be = Add<BaseEffect>(p, "_rotate", true);
+    p.transform.localRotation = Quaternion.Euler(90, 0, 0);
     SpriteRenderer sr = p.AddComponent<SpriteRenderer>();
     Gradient g = new Gradient();
     g.SetKeys(new[] { new GradientColorKey(Color.black, 0), new GradientColorKey(Color.white, 1) }, new GradientAlphaKey[0]);
@@ -107,6 +113,7 @@ public class EffectTests : SceneTest
     p.AddComponent<ParticleSystem>().startLifetime = 0.5f;
     p.AddComponent<ParticleEffect>();
     GameObject t = Target();
+    t.transform.rotation = Quaternion.Euler(0, 90, 0);
     EffectFactory.EffectTag tag = Start(be, t);
     SpriteRenderer copy = Object.FindObjectOfType<SpriteRenderer>();
     t.transform.position = new Vector3(4, 0, 0);
@@ -114,6 +121,7 @@ public class EffectTests : SceneTest
     Assert.Equal(0.5f, copy.color.r, 3);
     Assert.Equal(2, Live(mark).Length);
     Assert.True(copy.transform.position == t.transform.position);
+    Assert.Equal(-1, copy.transform.forward.y, 3);
     t.SetActive(false);
     Run(0.25f, 0.125f);
     Assert.True(tag.IsActive);

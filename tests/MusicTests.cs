@@ -14,7 +14,7 @@ public class MusicTests : SceneTest
   static MusicLayer Play(string song, int prio)
   {
     MusicLayer layer = Asset<MusicLayer>("L" + prio, "_prio", prio);
-    Activate(Add<MusicActivator>(Make("A"), "_song", Song(song), "_layer", layer));
+    Activate(Add<MusicActivator>(Make("A"), "_song", Song(song), "_layer", layer, "_playOnActivate", true));
     return layer;
   }
 

@@ -13,7 +13,7 @@ public class PlayerTests : CombatTest
     Activate(me);
     Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
     Host.SetAxis("Mouse X", 0.25f);
-    Host.Step(1);
+    Host.Step(0.5f);
     Host.SetAxis("Mouse X", 0);
     Host.SetAxis("Vertical", 1);
     Host.Step(1);

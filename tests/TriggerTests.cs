@@ -50,7 +50,8 @@ public class TriggerTests : SceneTest
     Assert.True(Object.FindObjectOfType<QuickEffect>().transform.position == new Vector3(1, 2, 3));
   }
 
-  /// MoveObserver moves its object by a local offset over its time, along its curve.
+  /// MoveObserver moves its object by a local offset over its time, along its curve, each time it
+  /// is fired.
   [Fact]
   public void MoveObserverFollowsCurve()
   {
@@ -58,10 +59,14 @@ public class TriggerTests : SceneTest
     go.transform.localRotation = Quaternion.Euler(0, 90, 0);
     go.transform.localScale = new Vector3(2, 2, 2);
     AnimationCurve ease = AnimationCurve.EaseInOut(0, 0, 1, 1);
-    Activate(Add<MoveObserver>(go, "_offset", Vector3.forward, "_time", 1f, "_moveCurve", ease)).Fire();
+    MoveObserver move = Activate(Add<MoveObserver>(go, "_offset", Vector3.forward, "_time", 1f, "_moveCurve", ease));
+    move.Fire();
     Host.Step(0.25f);
     Assert.Equal(1.3125f, go.transform.position.x, 3);
     Run(1);
     Assert.True(go.transform.position == new Vector3(3, 0, 0));
+    move.Fire();
+    Host.Step(0.25f);
+    Assert.Equal(3.3125f, go.transform.position.x, 3);
   }
 }
