@@ -133,7 +133,7 @@ public class Entity : MonoBehaviour, Pickup.IPickerUpper
   public Vector3 WorldPos{get{return transform.position;}}
   public Vector3 ForwardVector{get{return transform.forward;}}
   public Vector3 RightVector{get{return transform.right;}}
-  public int BaseTraceLayer{get{return (int)_baseTraceLayer;}}
+  public int BaseTraceLayer{get{return _baseTraceLayer;}}
   public object SoundContext{get{return transform;}}
 
   public void Rotate(float da)

@@ -79,7 +79,7 @@ public static class GameObjectUtility
 	
 	public static T TransformInstantiate<T>(this T prefab, Transform parent) where T : Component
 	{
-		T new_inst = GameObject.Instantiate(prefab) as T;
+		T new_inst = GameObject.Instantiate(prefab);
 		var new_tf = new_inst.transform;
 		var prefab_tf = prefab.transform;
 		
@@ -97,7 +97,7 @@ public static class GameObjectUtility
 	
 	public static GameObject TransformInstantiate(GameObject prefab, Transform parent)
 	{
-		GameObject new_inst = GameObject.Instantiate(prefab) as GameObject;
+		GameObject new_inst = GameObject.Instantiate(prefab);
 		var new_tf = new_inst.transform;
 		var prefab_tf = prefab.transform;
 		

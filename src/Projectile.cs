@@ -142,7 +142,7 @@ public class Projectile : MonoBehaviour {
   public static Projectile Make(Projectile proj, Vector3 P, Vector3 D,
       Entity owner, int traceLayer) {
     // Spawned with the prefab's local rotation; Init then sets forward from D.
-    Projectile result = (Projectile)Instantiate(proj, P, proj.transform.localRotation);
+    Projectile result = Instantiate(proj, P, proj.transform.localRotation);
     result.Init(P, D, owner, traceLayer);
     return result;
   }

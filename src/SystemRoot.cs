@@ -87,7 +87,7 @@ public class SystemRoot : MonoBehaviour
 		// A destroyed instance compares equal to null, so a new one is made.
 		if(!prefabLookup.TryGetValue(prefab, out obj) || obj == null)
 		{
-			obj = Instantiate(prefab) as Component;
+			obj = Instantiate(prefab);
 			obj.name = prefab.name;
 			obj.transform.parent = Instance.transform;
 			
