@@ -20,11 +20,9 @@ public class MusicActivator : MonoBehaviour
 
     private void DoPlay()
     {
-        float time = _fadeTime;
-
         // Avoids restarting a song that is already playing on that layer.
         if (MusicSelector.Instance.CurrentSong(_layer) != _song) {
-            MusicSelector.Instance.PlaySong(_layer, _song, time);
+            MusicSelector.Instance.PlaySong(_layer, _song, _fadeTime);
         }
     }
 

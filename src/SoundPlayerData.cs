@@ -66,9 +66,8 @@ public class SoundPlayerData : ScriptableObject
 	/// </summary>
 	static float FindCurveRoot(AnimationCurve curve, float value, float a, float b, int max_iter = 10)
 	{
-		int MAX_ITER = max_iter;
 		float c = b;
-		for(int i = 0; i < MAX_ITER; ++i)
+		for(int i = 0; i < max_iter; ++i)
 		{
 			c = (a + b)*0.5f;
 			float fc = curve.Evaluate(c) - value;
