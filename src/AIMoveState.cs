@@ -76,12 +76,12 @@ public class AIMoveState : AIState {
 			} else if(mode == MoveMode.TargetVector) {
 				var target = Target;
 				if(target != null) {
-					var phi = target.WorldPos - Entity.WorldPos;
+					var toTarget = target.WorldPos - Entity.WorldPos;
 					// Flattened so the height difference does not tilt the move; vector.x moves
 					// toward the target and vector.y sideways around it.
-					phi.y = 0;
-					var hyp = Vector3.Cross(phi, Vector3.up);
-					return phi.normalized * vector.x + hyp.normalized * vector.y;
+					toTarget.y = 0;
+					var side = Vector3.Cross(toTarget, Vector3.up);
+					return toTarget.normalized * vector.x + side.normalized * vector.y;
 				}
 			}
 			// Also the fallback for target mode when no target is found.

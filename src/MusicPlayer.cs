@@ -97,31 +97,31 @@ public class MusicPlayer : MonoBehaviour
             musicTracks[mainTrackIndex].StopSong(crossFadeTime);
 
             float minWeight = float.MaxValue;
-            int novoIndex = -1;
+            int newIndex = -1;
             // Uses an idle track if there is one, otherwise the quietest, cutting off its fade.
             for (int i = 0; i < musicTracks.Length; ++i) {
                 if (i == mainTrackIndex)
                     continue;
 
                 if (musicTracks[i].CurrentSong == null) {
-                    novoIndex = i;
+                    newIndex = i;
                     break;
                 }
 
                 if (musicTracks[i].Volume < minWeight) {
                     minWeight = musicTracks[i].Volume;
-                    novoIndex = i;
+                    newIndex = i;
                 }
             }
 
-            musicTracks[novoIndex].PlaySong(song, crossFadeTime, songStartTime);
+            musicTracks[newIndex].PlaySong(song, crossFadeTime, songStartTime);
 
             if (isFriends) {
-                StartCoroutine(syncFix(musicTracks[novoIndex], musicTracks[mainTrackIndex]));
+                StartCoroutine(syncFix(musicTracks[newIndex], musicTracks[mainTrackIndex]));
             }
 
             // The new track becomes main, so the next change fades away from it.
-            mainTrackIndex = novoIndex;
+            mainTrackIndex = newIndex;
         }
     }
 
