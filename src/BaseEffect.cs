@@ -91,8 +91,8 @@ public class BaseEffect : MonoBehaviour {
 		if(comps == null) {
 			List<IUpdatableEffect> updatables = null;
 			List<ILateUpdatableEffect> lateUpdatables = null;
-			// Includes inactive children? No, GetComponentsInChildren skips inactive ones by
-			// default, so components must be active at setup.
+			// GetComponentsInChildren skips inactive children by default, so components must be
+			// active at setup.
 			comps = GetComponentsInChildren<BaseEffectComp>();
 			for(int i = 0; i < comps.Length; ++i) {
 				var comp = comps[i];
