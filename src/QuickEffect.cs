@@ -53,12 +53,12 @@ public class QuickEffect : MonoBehaviour
   /// </summary>
   private static void AddInterface<T>(QuickEffectComp comp, ref List<T> list)where T : class
   {
-    T te = comp as T;
-    if(te != null)
+    T impl = comp as T;
+    if(impl != null)
     {
       if(list == null)
         list = new List<T>();
-      list.Add(te);
+      list.Add(impl);
     }
   }
 

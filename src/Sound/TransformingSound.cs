@@ -9,7 +9,7 @@ namespace Sound
 	{
 		SoundPlayer owner;
 		Transform follow;
-		TransformSound myObject;
+		TransformSound follower;
 		
 		BasicSoundData data = new BasicSoundData(1, 1);
 		
@@ -31,11 +31,11 @@ namespace Sound
 			{
 				// If no pooled follower is free, the sound is stopped rather than left at a fixed
 				// position.
-				myObject = owner.GetFreeTransformSound();
+				follower = owner.GetFreeTransformSound();
 				
-				if(myObject != null)
+				if(follower != null)
 				{
-					myObject.Init(data.source, target);
+					follower.Init(data.source, target);
 				}
 				else
 				{
@@ -61,10 +61,10 @@ namespace Sound
 		{
 			data.Stop(owner);
 			
-			if(myObject != null)
+			if(follower != null)
 			{
-				myObject.Free();
-				myObject = null;
+				follower.Free();
+				follower = null;
 			}
 		}
 		
@@ -73,10 +73,10 @@ namespace Sound
 			// The follower is released only when the data actually gave up the source.
 			if( data.FreeSource(src, forced) )
 			{
-				if(myObject != null)
+				if(follower != null)
 				{
-					myObject.Free();
-					myObject = null;
+					follower.Free();
+					follower = null;
 				}
 				return true;
 			}
